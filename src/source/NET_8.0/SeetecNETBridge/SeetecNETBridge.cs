@@ -46,6 +46,7 @@ namespace AD_SeetecNETBridge
 	[ClassInterface(ClassInterfaceType.None)]
 	[ProgId("AD-SeetecNETBridge.pidSeetecNETBridge")]
 	[ComSourceInterfaces(typeof(I_SeetecNETBridgeEvents))]
+	[ComVisible(true)]
 	public class clsSeetecNETBridge: I_SeetecNETBridge
 	{
 		internal const string m_strSeetecClientVersion = "5.4.1";
