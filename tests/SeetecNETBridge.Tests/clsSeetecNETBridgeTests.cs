@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using AD_SeetecNETBridge;
 using SeeTec.IVS;
@@ -31,6 +34,8 @@ public class clsSeetecNETBridgeTests
 		((VideoManagement)objBridge.GetManagementObject(false)).SendIVSEvent(objArgs);
 		Assert.Equal($"3 Motion {objArgs.CauseID} {objArgs.ID} {objArgs.SourceID} {objArgs.Time:O}", strEvent);
 		Assert.Equal("5.4.1", objBridge.GetSeetecClientVersion());
+		Int32[] aiDispIds = typeof(I_SeetecNETBridge).GetMembers().Select(m => m.GetCustomAttribute<DispIdAttribute>()).Where(d => d != null).Select(d => d.Value).ToArray();
+		Assert.Equal(aiDispIds.Length, aiDispIds.Distinct().Count());
 	}
 
 	[Fact]

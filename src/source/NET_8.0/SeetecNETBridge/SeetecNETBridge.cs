@@ -32,7 +32,7 @@ namespace AD_SeetecNETBridge
 		String GetErrorCodeString(Error v_objError);
 		[DispId(4)]
 		String GetSeetecClientVersion();
-		[DispId(4)]
+		[DispId(6)]
 		Int32 Cooki { get; set; }
 		[DispId(5)]
 		void Close();
@@ -54,7 +54,7 @@ namespace AD_SeetecNETBridge
 		internal const System.Int32 DISPID_GETERRORCODE = 0x00000002;
 		internal const System.Int32 DISPID_GETERRORCODESTRING = 0x00000003;
 		internal const System.Int32 DISPID_SEETECCLIENTVERSION = 0x00000004;
-		internal const System.Int32 DISPID_COOKI = 0x00000004;
+		internal const System.Int32 DISPID_COOKI = 0x00000006;
 		internal const System.Int32 DISPID_CLOSE = 0x00000005;
 		internal const System.Int32 DISPID_IVSEVENTDELEGATE = 21001;
 
