@@ -168,7 +168,7 @@ namespace AD_SeetecNETBridge
 		private void InitTimer()
 		{
 			m_tTimer = new Timer();
-			m_tTimer.Elapsed += new ElapsedEventHandler(m_tTimer_Spent);
+			m_tTimer.Elapsed += new ElapsedEventHandler(m_tTimer_Elapsed);
 			m_tTimer.Interval = 2000; //Event wird alle zwei Sekunden erzeugt, kann nach belieben verändert werden
 			m_tTimer.Enabled = true;
 		}
@@ -178,7 +178,7 @@ namespace AD_SeetecNETBridge
 		/// </summary>
 		/// <param name="source"></param>
 		/// <param name="e"></param>
-		private void m_tTimer_Spent(System.Object source, ElapsedEventArgs e)
+		private void m_tTimer_Elapsed(System.Object source, ElapsedEventArgs e)
 		{
 			SeeTec.IVS.IVSEventArgs objArgs = new SeeTec.IVS.IVSEventArgs();
 			Fire_IVSEventDelegate(m_iCooki, objArgs);
