@@ -14,7 +14,7 @@ namespace AD_SeetecNETBridge
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface I_SeetecNETBridgeEvents
 	{
-		[DispId(0x5209)]
+		[DispId(clsSeetecNETBridge.DISPID_IVSEVENTDELEGATE)]
 		void IVSEventDelegate(Int32 v_lIDCaller, String v_strType, String v_strCauseID, String v_strID, String v_strSourceID, DateTime v_Time);
 	}
 
@@ -24,17 +24,17 @@ namespace AD_SeetecNETBridge
 	[InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface I_SeetecNETBridge
 	{
-		[DispId(1)]
+		[DispId(clsSeetecNETBridge.DISPID_GETMANAGEMENTOBJECT)]
 		IVideoManagement GetManagementObject(bool bSimulation);
-		[DispId(2)]
+		[DispId(clsSeetecNETBridge.DISPID_GETERRORCODE)]
 		ErrorCode GetErrorCode(Error v_objError);
-		[DispId(3)]
+		[DispId(clsSeetecNETBridge.DISPID_GETERRORCODESTRING)]
 		String GetErrorCodeString(Error v_objError);
-		[DispId(4)]
+		[DispId(clsSeetecNETBridge.DISPID_SEETECCLIENTVERSION)]
 		String GetSeetecClientVersion();
-		[DispId(6)]
+		[DispId(clsSeetecNETBridge.DISPID_COOKI)]
 		Int32 Cooki { get; set; }
-		[DispId(5)]
+		[DispId(clsSeetecNETBridge.DISPID_CLOSE)]
 		void Close();
 	}
 
